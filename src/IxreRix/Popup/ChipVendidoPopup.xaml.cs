@@ -1,0 +1,17 @@
+using App_Movil.ViewModel.Popup;
+using CommunityToolkit.Maui.Extensions;
+using CommunityToolkit.Maui.Views;
+using System.Xml.Linq;
+
+namespace App_Movil.Popup;
+
+public partial class ChipVendidoPopup : CommunityToolkit.Maui.Views.Popup
+{
+    public ChipVendidoPopup(XDocument Document)
+    {
+        InitializeComponent();
+
+        var vm = new ChipVendidoPopupVM(Document);
+        BindingContext = vm;
+    }
+}

@@ -1,0 +1,7 @@
+namespace App_Movil.Setting.ApiModel.Response
+{
+    public class ResponseLogin
+    {
+        public string Token { get; set; } = string.Empty;
+    }
+}
