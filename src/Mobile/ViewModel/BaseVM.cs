@@ -8,10 +8,10 @@ namespace App_Movil.ViewModel
     {
         #region Propiedades Base
 
-        public readonly string OsName = Microsoft.Maui.Devices.DeviceInfo.Current.Platform.ToString();
-        public readonly string OsVersion = Microsoft.Maui.ApplicationModel.AppInfo.VersionString;
-        public readonly string OSAppBundle = Microsoft.Maui.ApplicationModel.AppInfo.BuildString;
-        public readonly string AppName = Microsoft.Maui.ApplicationModel.AppInfo.Name;
+        public static readonly string OsName = Microsoft.Maui.Devices.DeviceInfo.Current.Platform.ToString();
+        public static readonly string OsVersion = Microsoft.Maui.ApplicationModel.AppInfo.VersionString;
+        public static readonly string OSAppBundle = Microsoft.Maui.ApplicationModel.AppInfo.BuildString;
+        public static readonly string AppName = Microsoft.Maui.ApplicationModel.AppInfo.Name;
         public INavigation? Navigation;
         public ResourceDictionary? Resources = Application.Current?.Resources;
         public Setting.ApiMovil ApiFuncion = new Setting.ApiMovil();

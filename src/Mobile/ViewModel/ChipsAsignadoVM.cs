@@ -329,7 +329,7 @@ namespace App_Movil.ViewModel
         public async void CargarVendedores()
         {
             Vendedores = new ObservableCollection<ItemVendedor>();
-            var ReqVendedores = await ApiFuncion.Vendedores();
+            await ApiFuncion.Vendedores();
             var List = await ApiFuncion.FuncionesSQLite.GetVendedores();
             foreach (var Item in List)
             {

@@ -1,0 +1,9 @@
+namespace App_Movil.Resources.Styles;
+
+public partial class ColorsLight : ResourceDictionary
+{
+    public ColorsLight()
+    {
+        InitializeComponent();
+    }
+}
