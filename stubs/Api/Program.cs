@@ -70,10 +70,11 @@ namespace Api
             WebApplicationBuilder Constructor = WebApplication.CreateBuilder(args);
             Constructor.Logging.ClearProviders();
             Constructor.Services.ConfigureHttpJsonOptions(op => op.SerializerOptions.PropertyNamingPolicy = null);
+            string Archivo = Constructor.Configuration["datos"] ?? Path.Combine(AppContext.BaseDirectory, "datos.json");
+            Datos Estado = JsonSerializer.Deserialize<Datos>(File.ReadAllText(Archivo))!;
+            Constructor.Services.AddSingleton(Estado);
             WebApplication App = Constructor.Build();
 
-            string Archivo = App.Configuration["datos"] ?? Path.Combine(AppContext.BaseDirectory, "datos.json");
-            Datos Estado = JsonSerializer.Deserialize<Datos>(File.ReadAllText(Archivo))!;
             Dictionary<string, Usuario> Sesiones = new Dictionary<string, Usuario>();
             int Folio = 1000;
 

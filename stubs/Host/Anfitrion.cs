@@ -90,6 +90,7 @@ namespace Host
         public bool Ejecutar(string Linea)
         {
             Linea = Linea.Trim();
+            UltimaSalida = DateTime.Now;
             AlertaPendiente? Pendiente;
             lock (Pendientes_)
             {
@@ -101,11 +102,21 @@ namespace Host
             }
             if (Pendiente != null)
             {
+                Imprimir("> " + Linea);
                 Pendiente.Respuesta.SetResult(Pendiente.Aceptar == Linea);
                 return true;
             }
-            bool Hecho = true;
-            EnPrincipal(() => Hecho = Tocar(Linea));
+            bool Hecho = false;
+            EnPrincipal(() =>
+            {
+                Action? Toque = Tocar(Linea);
+                if (Toque != null)
+                {
+                    Imprimir("> " + Linea);
+                    Toque();
+                    Hecho = true;
+                }
+            });
             return Hecho;
         }
 
@@ -117,45 +128,39 @@ namespace Host
             }
         }
 
-        private bool Tocar(string Linea)
+        private Action? Tocar(string Linea)
         {
             string[] Partes = Linea.Split(' ', 2);
             switch (Partes[0])
             {
                 case "back":
-                    if (PopupAbierto is Popup Abierto)
+                    return () =>
                     {
-                        Abierto.CloseAsync();
-                    }
-                    else
-                    {
-                        Pagina?.Navigation.PopAsync();
-                    }
-                    return true;
+                        if (PopupAbierto is Popup Abierto)
+                        {
+                            Abierto.CloseAsync();
+                        }
+                        else
+                        {
+                            Pagina?.Navigation.PopAsync();
+                        }
+                    };
                 case "tab":
-                    Shell.Current?.GoToAsync("//" + Partes[1], false);
-                    return Shell.Current != null;
+                    return Shell.Current == null ? null : () => Shell.Current.GoToAsync("//" + Partes[1], false);
                 case "scan":
-                    ZXing.Net.Maui.Camara.Mostrar(Partes[1]);
-                    return true;
+                    return () => ZXing.Net.Maui.Camara.Mostrar(Partes[1]);
                 case "theme":
-                    App!.UserAppTheme = Enum.Parse<AppTheme>(Partes[1], true);
-                    return true;
+                    return () => App!.UserAppTheme = Enum.Parse<AppTheme>(Partes[1], true);
             }
             object? Vm = Modelo;
             if (Vm == null)
             {
-                return false;
+                return null;
             }
             int Igual = Linea.IndexOf('=');
             if (Igual < 0)
             {
-                if (Vm.GetType().GetProperty(Linea)?.GetValue(Vm) is ICommand Comando)
-                {
-                    Comando.Execute(null);
-                    return true;
-                }
-                return false;
+                return Vm.GetType().GetProperty(Linea)?.GetValue(Vm) is ICommand Comando ? () => Comando.Execute(null) : null;
             }
             string Nombre = Linea.Substring(0, Igual);
             string Texto = Linea.Substring(Igual + 1);
@@ -167,26 +172,26 @@ namespace Host
                 string Propiedad = Nombre.Substring(Nombre.IndexOf("].") + 2);
                 if (Vm.GetType().GetProperty(Lista)?.GetValue(Vm) is not IList Items || Indice >= Items.Count)
                 {
-                    return false;
+                    return null;
                 }
                 object Item = Items[Indice]!;
-                if (!Asignar(Vm, Item, Propiedad, Texto))
+                Action? Asignacion = Asignar(Vm, Item, Propiedad, Texto);
+                return Asignacion == null ? null : () =>
                 {
-                    return false;
-                }
-                Pagina?.Tocar(Lista, Item, Propiedad);
-                return true;
+                    Asignacion();
+                    Pagina?.Tocar(Lista, Item, Propiedad);
+                };
             }
             return Asignar(Vm, Vm, Nombre, Texto);
         }
 
         // Sets a value as the person would pick it: text, a number, a switch, or an item of a list shown.
-        private static bool Asignar(object Vm, object Destino, string Nombre, string Texto)
+        private static Action? Asignar(object Vm, object Destino, string Nombre, string Texto)
         {
             PropertyInfo? Propiedad = Destino.GetType().GetProperty(Nombre);
             if (Propiedad == null || !Propiedad.CanWrite)
             {
-                return false;
+                return null;
             }
             Type Tipo = Nullable.GetUnderlyingType(Propiedad.PropertyType) ?? Propiedad.PropertyType;
             object? Valor;
@@ -204,11 +209,10 @@ namespace Host
                     .SelectMany(en => en.Cast<object>()).FirstOrDefault(it => Tipo.IsInstanceOfType(it) && it.GetType().GetProperties().Any(pr => pr.PropertyType == typeof(string) && (string?)pr.GetValue(it) == Texto));
                 if (Valor == null)
                 {
-                    return false;
+                    return null;
                 }
             }
-            Propiedad.SetValue(Destino, Valor);
-            return true;
+            return () => Propiedad.SetValue(Destino, Valor);
         }
 
         private void EnPrincipal(Action Trabajo)
@@ -271,7 +275,10 @@ namespace Host
 
         public Task<bool> Alerta(string Titulo, string Mensaje, string? Aceptar, string Cancelar)
         {
-            Alertas.Add(Mensaje);
+            lock (Alertas)
+            {
+                Alertas.Add(Mensaje);
+            }
             Imprimir("!! " + Titulo + ": " + Mensaje + " [" + (Aceptar == null ? Cancelar : Aceptar + " / " + Cancelar) + "]");
             if (Aceptar == null)
             {
@@ -324,7 +331,7 @@ namespace Host
                 case Color Colorido:
                     return Colorido.ToArgbHex();
                 case XNode Nodo:
-                    return Nodo.ToString(SaveOptions.DisableFormatting);
+                    return "(xml)";
                 case IEnumerable Lista:
                     return "[" + string.Join(", ", Lista.Cast<object?>().Select(Formato)) + "]";
             }

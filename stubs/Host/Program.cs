@@ -12,7 +12,6 @@ while ((Linea = Console.ReadLine()) != null && Linea.Trim() != "exit")
     {
         continue;
     }
-    Console.WriteLine("> " + Linea);
     DateTime Limite = DateTime.Now.AddSeconds(15);
     bool Hecho = false;
     while (!Hecho && DateTime.Now < Limite)
