@@ -175,26 +175,25 @@ namespace Host
                     return null;
                 }
                 object Item = Items[Indice]!;
-                Action? Asignacion = Asignar(Vm, Item, Propiedad, Texto);
-                return Asignacion == null ? null : () =>
+                PropertyInfo? DelItem = Item.GetType().GetProperty(Propiedad);
+                if (DelItem == null || !Convertir(Vm, DelItem, Texto, out object? ValorItem))
                 {
-                    Asignacion();
-                    Pagina?.Tocar(Lista, Item, Propiedad);
-                };
+                    return null;
+                }
+                return () => Pagina?.Tocar(Lista, Item, Propiedad, ValorItem);
             }
-            return Asignar(Vm, Vm, Nombre, Texto);
-        }
-
-        // Sets a value as the person would pick it: text, a number, a switch, or an item of a list shown.
-        private static Action? Asignar(object Vm, object Destino, string Nombre, string Texto)
-        {
-            PropertyInfo? Propiedad = Destino.GetType().GetProperty(Nombre);
-            if (Propiedad == null || !Propiedad.CanWrite)
+            PropertyInfo? DelModelo = Vm.GetType().GetProperty(Nombre);
+            if (DelModelo == null || !DelModelo.CanWrite || !Convertir(Vm, DelModelo, Texto, out object? Valor))
             {
                 return null;
             }
+            return () => DelModelo.SetValue(Vm, Valor);
+        }
+
+        // A value as the person picks it: text, a number, a switch, or an item of a list shown.
+        private static bool Convertir(object Vm, PropertyInfo Propiedad, string Texto, out object? Valor)
+        {
             Type Tipo = Nullable.GetUnderlyingType(Propiedad.PropertyType) ?? Propiedad.PropertyType;
-            object? Valor;
             if (Tipo == typeof(string))
             {
                 Valor = Texto;
@@ -207,12 +206,8 @@ namespace Host
             {
                 Valor = Vm.GetType().GetProperties().Select(pr => pr.GetValue(Vm)).OfType<IEnumerable>().Where(en => en is not string)
                     .SelectMany(en => en.Cast<object>()).FirstOrDefault(it => Tipo.IsInstanceOfType(it) && it.GetType().GetProperties().Any(pr => pr.PropertyType == typeof(string) && (string?)pr.GetValue(it) == Texto));
-                if (Valor == null)
-                {
-                    return null;
-                }
             }
-            return () => Propiedad.SetValue(Destino, Valor);
+            return Valor != null;
         }
 
         private void EnPrincipal(Action Trabajo)

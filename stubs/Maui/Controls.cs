@@ -192,12 +192,20 @@ namespace Microsoft.Maui.Controls
             }
         }
 
-        // A touch on an item of a list shown by the page: its bound value is now what the item holds.
-        public void Tocar(string Lista, object Item, string Propiedad)
+        // A touch on an item of a list shown by the page: its element shows what the item holds, then takes the
+        // new value, which the two-way binding hands to the item before the element's event is raised.
+        public void Tocar(string Lista, object Item, string Propiedad, object? Valor)
         {
-            foreach (Enlace E in Enlaces_.Where(en => en.Lista == Lista && en.Propiedad == Propiedad))
+            List<(Enlace, BindableObject)> Elementos = Enlaces_.Where(en => en.Lista == Lista && en.Propiedad == Propiedad).Select(en =>
             {
-                Pasar(E, E.Crear(), Item);
+                BindableObject Elemento = en.Crear();
+                Pasar(en, Elemento, Item);
+                return (en, Elemento);
+            }).ToList();
+            Item.GetType().GetProperty(Propiedad)!.SetValue(Item, Valor);
+            foreach ((Enlace E, BindableObject Elemento) in Elementos)
+            {
+                Elemento.GetType().GetProperty(E.PropiedadElemento)!.SetValue(Elemento, Valor);
             }
         }
 
