@@ -121,6 +121,9 @@ namespace App_Movil.Tests
             Assert.Equal(new long[] { 16, 17, 18 }, Chips.ListaChip.Select(ch => ch.Id));
             Tel.Tocar("CommandSiguiente");
             Assert.Equal(2, Chips.PaginaActual);
+            Tel.Tocar("CommandAtras");
+            Tel.Esperar(() => Chips.PaginaActual == 1 && !Chips.Cargando, "back to page 1");
+            Assert.Equal(Enumerable.Range(1, 15).Select(n => (long)n), Chips.ListaChip.Select(ch => ch.Id));
 
             Tel.Tocar("CommandAceptado");
             Tel.Esperar(() => Chips.EstatusFilterChip == "Aceptado" && !Chips.Cargando && Chips.PaginaActual == 1, "aceptados");
