@@ -72,7 +72,8 @@ namespace Microsoft.Maui.Controls
         public bool Value { get; }
     }
 
-    public class CheckBox : View
+    // What CheckBox and RadioButton share here: a value that a touch switches, and its event.
+    public abstract class Marcable : View
     {
         private bool IsChecked_;
         public event EventHandler<CheckedChangedEventArgs>? CheckedChanged;
@@ -90,22 +91,12 @@ namespace Microsoft.Maui.Controls
         }
     }
 
-    public class RadioButton : View
+    public class CheckBox : Marcable
     {
-        private bool IsChecked_;
-        public event EventHandler<CheckedChangedEventArgs>? CheckedChanged;
-        public bool IsChecked
-        {
-            get { return IsChecked_; }
-            set
-            {
-                if (value != IsChecked_)
-                {
-                    IsChecked_ = value;
-                    CheckedChanged?.Invoke(this, new CheckedChangedEventArgs(value));
-                }
-            }
-        }
+    }
+
+    public class RadioButton : Marcable
+    {
     }
 
     public class Picker : View

@@ -58,10 +58,7 @@ namespace App_Movil.Tests
         public void RespuestaYAsignacion_SinElegir_Avisan()
         {
             using Telefono Tel = new Telefono();
-            Tel.Entrar(CorreoSupervisor, ClaveSupervisor);
-            Tel.Tocar("CommandVerChips");
-            Tel.Tocar("CommandATT");
-            ChipsAsignadoVM Chips = Tel.Ver<ChipsAsignadoVM>(vm => !vm.Cargando && vm.ListaChip.Count == 15 && vm.Vendedores.Count == 2);
+            ChipsAsignadoVM Chips = Tel.ChipsAsignados();
             Tel.Tocar("CommandRespuesta");
             Tel.Alerta("Debes almenos aceptar / rechazar un chip");
 
@@ -82,8 +79,7 @@ namespace App_Movil.Tests
         {
             using Telefono Tel = new Telefono();
             Tel.Entrar(CorreoVendedor, ClaveVendedor);
-            Tel.Tocar("tab Escanear");
-            EscanearVM Escanear = Tel.Ver<EscanearVM>();
+            EscanearVM Escanear = Tel.Escaner();
             Tel.Tocar("scan 8952000000000000040");
             Tel.Alerta("Este chip \"8952000000000000040\" ya esta vendido.");
             Tel.Esperar(() => !Escanear.IsCargando, "search done");
@@ -106,8 +102,7 @@ namespace App_Movil.Tests
         {
             using Telefono Tel = new Telefono();
             Tel.Entrar(CorreoVendedor, ClaveVendedor);
-            Tel.Tocar("tab Escanear");
-            EscanearVM Escanear = Tel.Ver<EscanearVM>();
+            EscanearVM Escanear = Tel.Escaner();
             Tel.Tocar("scan 8952000000000000037");
             Tel.Esperar(() => Escanear.IsVisibleVender, "Vender button");
             Tel.Datos.Chips[36].EstatusChip = 1;

@@ -113,6 +113,21 @@ namespace App_Movil.Tests
             return Ver<PrincipalVM>();
         }
 
+        // The supervisor's pending ATT chips, loaded, with the sellers.
+        public ChipsAsignadoVM ChipsAsignados()
+        {
+            Entrar(TrabajosTests.CorreoSupervisor, TrabajosTests.ClaveSupervisor);
+            Tocar("CommandVerChips");
+            Tocar("CommandATT");
+            return Ver<ChipsAsignadoVM>(vm => !vm.Cargando && vm.ListaChip.Count == 15 && vm.Vendedores.Count == 2);
+        }
+
+        public EscanearVM Escaner()
+        {
+            Tocar("tab Escanear");
+            return Ver<EscanearVM>();
+        }
+
         public void Dispose()
         {
             Host.Detener();

@@ -107,10 +107,7 @@ namespace App_Movil.Tests
         public void J6_ChipsAsignados_FiltraPorEstatusYPagina()
         {
             using Telefono Tel = new Telefono();
-            Tel.Entrar(CorreoSupervisor, ClaveSupervisor);
-            Tel.Tocar("CommandVerChips");
-            Tel.Tocar("CommandATT");
-            ChipsAsignadoVM Chips = Tel.Ver<ChipsAsignadoVM>(vm => !vm.Cargando && vm.ListaChip.Count > 0 && vm.Vendedores.Count == 2);
+            ChipsAsignadoVM Chips = Tel.ChipsAsignados();
             Assert.Equal(("ATT", "Pendiente", 2, 15), (Chips.TipoChip, Chips.EstatusFilterChip, Chips.PaginaUltima, Chips.ListaChip.Count));
             Assert.True(Chips.IsVisibleNav && Chips.IsVisibleEnviar && Chips.ListaChip.All(ch => ch.IsVisibleCheck));
 
@@ -138,10 +135,7 @@ namespace App_Movil.Tests
         public void J7_Respuesta_MandaAceptadosYRechazados()
         {
             using Telefono Tel = new Telefono();
-            Tel.Entrar(CorreoSupervisor, ClaveSupervisor);
-            Tel.Tocar("CommandVerChips");
-            Tel.Tocar("CommandATT");
-            ChipsAsignadoVM Chips = Tel.Ver<ChipsAsignadoVM>(vm => !vm.Cargando && vm.ListaChip.Count == 15);
+            ChipsAsignadoVM Chips = Tel.ChipsAsignados();
             Tel.Tocar("ListaChip[0].IsAceptado=true");
             Tel.Tocar("ListaChip[1].IsRechazado=true");
             Tel.Tocar("CommandRespuesta");
@@ -155,10 +149,7 @@ namespace App_Movil.Tests
         public void J8_Asignacion_PasaLosChipsAlVendedor()
         {
             using Telefono Tel = new Telefono();
-            Tel.Entrar(CorreoSupervisor, ClaveSupervisor);
-            Tel.Tocar("CommandVerChips");
-            Tel.Tocar("CommandATT");
-            ChipsAsignadoVM Chips = Tel.Ver<ChipsAsignadoVM>(vm => !vm.Cargando && vm.ListaChip.Count == 15);
+            ChipsAsignadoVM Chips = Tel.ChipsAsignados();
             Tel.Tocar("CommandAceptado");
             Tel.Esperar(() => Chips.EstatusFilterChip == "Aceptado" && !Chips.Cargando && Chips.ListaChip.Count == 3, "aceptados");
             Tel.Tocar("ListaChip[0].IsAsignado=true");
@@ -189,8 +180,7 @@ namespace App_Movil.Tests
             using Telefono Tel = new Telefono();
             PrincipalVM Principal = Tel.Entrar(CorreoVendedor, ClaveVendedor);
             Assert.Equal(("Vendedor", false), (Principal.RolNombre, Principal.IsVisibleVendedores));
-            Tel.Tocar("tab Escanear");
-            EscanearVM Escanear = Tel.Ver<EscanearVM>();
+            EscanearVM Escanear = Tel.Escaner();
             Tel.Tocar("scan 8952000000000000037");
             Tel.Esperar(() => Escanear.IsVisibleVender, "Vender button");
             Tel.Tocar("CommandVender");
