@@ -42,7 +42,6 @@ namespace Host
         }
 
         public List<string> Alertas { get; } = new List<string>();
-        public List<string> Errores { get; } = new List<string>();
         public DateTime UltimaSalida { get; private set; } = DateTime.Now;
         public Application? App { get; private set; }
         public Page? Pagina => App?.Windows.FirstOrDefault()?.PaginaVisible;
@@ -61,11 +60,7 @@ namespace Host
         public void Iniciar()
         {
             Principal_?.Detener();
-            Principal_ = new Dispatcher(Error =>
-            {
-                Errores.Add(Error.ToString());
-                Imprimir("error: " + Error);
-            });
+            Principal_ = new Dispatcher(Error => Imprimir("error: " + Error));
             Dispatcher.Principal = Principal_;
             Plataforma.Actual = this;
             lock (Popups_)
@@ -118,14 +113,6 @@ namespace Host
                 }
             });
             return Hecho;
-        }
-
-        public bool HayAlerta(string Boton)
-        {
-            lock (Pendientes_)
-            {
-                return Pendientes_.Any(al => al.Aceptar == Boton || al.Cancelar == Boton);
-            }
         }
 
         private Action? Tocar(string Linea)

@@ -128,7 +128,6 @@ namespace Microsoft.Maui.Controls
         }
 
         public INavigation Navigation { get; }
-        public string Title { get; set; } = string.Empty;
 
         protected virtual void OnAppearing()
         {

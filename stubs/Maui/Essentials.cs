@@ -19,10 +19,7 @@ namespace Microsoft.Maui.ApplicationModel
     {
         Unknown,
         Denied,
-        Disabled,
-        Granted,
-        Restricted,
-        Limited
+        Granted
     }
 
     public static class AppInfo

@@ -20,13 +20,11 @@ namespace ZXing.Net.Maui
 
     public class BarcodeResult
     {
-        public BarcodeResult(string Valor, BarcodeFormat Formato)
+        public BarcodeResult(string Valor)
         {
             Value = Valor;
-            Format = Formato;
         }
         public string Value { get; }
-        public BarcodeFormat Format { get; }
     }
 
     public class BarcodeDetectionEventArgs : EventArgs
@@ -47,7 +45,7 @@ namespace ZXing.Net.Maui
             {
                 if (Vista.IsDetecting && Vista.Parent != null && Vista.Parent == Visible)
                 {
-                    Vista.Detectar(new BarcodeResult(Codigo, BarcodeFormat.Code128));
+                    Vista.Detectar(new BarcodeResult(Codigo));
                 }
             }
         }
