@@ -85,7 +85,6 @@ namespace Host
         public bool Ejecutar(string Linea)
         {
             Linea = Linea.Trim();
-            UltimaSalida = DateTime.Now;
             AlertaPendiente? Pendiente;
             lock (Pendientes_)
             {
