@@ -109,7 +109,10 @@ namespace App_Movil.Tests
             Ver<LoginVM>();
             Tocar("Email=" + Email);
             Tocar("Password=" + Password);
+            int Antes = Salida.Count;
             Tocar("CommandLogin");
+            // AppShell.OnAppearing goes to //Escanear and back to //Inicio; the screen settles once both are done.
+            Esperar(() => Salida.Skip(Antes).Any(ln => ln.StartsWith("== EscanearView")) && Host.Modelo is PrincipalVM, "the Shell's start");
             return Ver<PrincipalVM>();
         }
 
