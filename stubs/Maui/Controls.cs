@@ -304,8 +304,13 @@ namespace Microsoft.Maui.Controls
             }
         }
 
+        // As on a phone, navigation touches the views, so it fails off the main thread.
         public Task GoToAsync(string state, bool animate)
         {
+            if (Dispatcher.IsDispatchRequired)
+            {
+                throw new InvalidOperationException("Shell navigation must run on the main thread.");
+            }
             return Dispatcher.DispatchAsync(() =>
             {
                 string Ruta = state.TrimStart('/');

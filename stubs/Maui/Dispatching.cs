@@ -6,6 +6,7 @@ namespace Microsoft.Maui.Dispatching
 {
     public interface IDispatcher
     {
+        bool IsDispatchRequired { get; }
         bool Dispatch(Action action);
     }
 
@@ -35,6 +36,7 @@ namespace Microsoft.Maui.Dispatching
         }
 
         public static Dispatcher Principal { get; set; } = new Dispatcher(Error => { });
+        public bool IsDispatchRequired => Thread.CurrentThread != Hilo_;
 
         public bool Dispatch(Action action)
         {

@@ -13,7 +13,7 @@ namespace App_Movil
         {
             base.OnAppearing();
 
-            await Task.Run(async () =>
+            await Dispatcher.DispatchAsync(async () =>
             {
                 await Shell.Current.GoToAsync("//Escanear", false);
                 await Shell.Current.GoToAsync("//Inicio", false);
