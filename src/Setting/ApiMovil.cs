@@ -4,6 +4,7 @@ using NorreLia.Setting.ApiModel.Request;
 using Newtonsoft.Json;
 using System.Net;
 using System.Net.Http.Headers;
+using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
 
@@ -49,7 +50,8 @@ namespace App_Movil.Setting
                     var Respuesta = JsonConvert.DeserializeObject<ResponseLogin>(await response.Content.ReadAsStringAsync()) ?? new ResponseLogin();
                     FuncionesSQLite.SetUpPropiedad(new SQLite.Model.AppPropiedad { Propiedad = "Token Acceso", Valor = Respuesta.Token });
                     FuncionesSQLite.SetUpPropiedad(new SQLite.Model.AppPropiedad { Propiedad = "Email", Valor = Parametros.Email });
-                    FuncionesSQLite.SetUpPropiedad(new SQLite.Model.AppPropiedad { Propiedad = "Password", Valor = Parametros.Password });
+                    var Sal = RandomNumberGenerator.GetBytes(16);
+                    FuncionesSQLite.SetUpPropiedad(new SQLite.Model.AppPropiedad { Propiedad = "Password", Valor = Convert.ToBase64String(Sal) + ":" + Convert.ToBase64String(Rfc2898DeriveBytes.Pbkdf2(Parametros.Password, Sal, 100000, HashAlgorithmName.SHA256, 32)) });
                     FuncionesSQLite.SetUpPropiedad(new SQLite.Model.AppPropiedad { Propiedad = "Acceso", Valor = "1" });
                 }
                 else if (response.StatusCode == HttpStatusCode.Unauthorized)

@@ -48,6 +48,7 @@ namespace App_Movil.Tests
             FuncionSQLite Local = new FuncionSQLite();
             Assert.Equal("1", Local.GetPropiedad("Acceso"));
             Assert.NotEqual(string.Empty, Local.GetPropiedad("Token Acceso"));
+            Assert.DoesNotContain(ClaveSupervisor, Local.GetPropiedad("Password"));
         }
 
         [Fact]
