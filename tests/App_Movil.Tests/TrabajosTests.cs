@@ -123,7 +123,14 @@ namespace App_Movil.Tests
             Tel.Esperar(() => Chips.PaginaActual == 1 && !Chips.Cargando, "back to page 1");
             Assert.Equal(Enumerable.Range(1, 15).Select(n => (long)n), Chips.ListaChip.Select(ch => ch.Id));
 
-            Tel.Tocar("CommandAceptado");
+            // From page 2, with a server slower than the list's own delay: the new filter lists its page 1.
+            Tel.Tocar("CommandSiguiente");
+            Tel.Esperar(() => Chips.PaginaActual == 2 && !Chips.Cargando, "page 2 again");
+            lock (Tel.Datos)
+            {
+                Tel.Tocar("CommandAceptado");
+                Thread.Sleep(1500);
+            }
             Tel.Esperar(() => Chips.EstatusFilterChip == "Aceptado" && !Chips.Cargando && Chips.PaginaActual == 1, "aceptados");
             Assert.Equal(new long[] { 19, 20, 21 }, Chips.ListaChip.Select(ch => ch.Id));
             Assert.True(Chips.IsVisibleAsignar);

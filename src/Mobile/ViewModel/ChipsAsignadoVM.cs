@@ -261,12 +261,12 @@ namespace App_Movil.ViewModel
         #region Metodos
         public async void EstablecerNavegacion()
         {
+            PaginaActual = 1;
             var ReqChip = await ApiFuncion.Chips(false, 1, 1, TipoChip, EstatusFilterChip);
             if (ReqChip is int)
             {
                 int TotalPaginas = (int)ReqChip;
-                if (TotalPaginas == 0) return;
-                PaginaActual = 1;
+                if (TotalPaginas == 0) TotalPaginas = 1;
                 PaginaUltima = TotalPaginas;
                 IsVisibleNav = TotalPaginas > 1;
             }

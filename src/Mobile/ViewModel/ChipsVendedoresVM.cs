@@ -147,12 +147,12 @@ namespace App_Movil.ViewModel
         public async void EstablecerNavegacion()
         {
             if (VendedorSeleccionado == null) return;
+            PaginaActual = 1;
             var ReqChip = await ApiFuncion.Chips(false, 1, 1, "", EstatusChip, "", VendedorSeleccionado.Id);
             if (ReqChip is int)
             {
                 int TotalPaginas = (int)ReqChip;
-                if (TotalPaginas == 0) return;
-                PaginaActual = 1;
+                if (TotalPaginas == 0) TotalPaginas = 1;
                 PaginaUltima = TotalPaginas;
                 IsVisibleNav = TotalPaginas > 1;
             }
