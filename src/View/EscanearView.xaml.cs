@@ -33,8 +33,9 @@ public partial class EscanearView : ContentPage
                     _VMEscanea.CodigoSIM = _First.Value;
                     await _VMEscanea.SrcChip();
                 }
+                CameraScan.IsDetecting = true;
             });
 
-        CameraScan.IsDetecting = true;
+        CameraScan.IsDetecting = _First == null;
     }
 }

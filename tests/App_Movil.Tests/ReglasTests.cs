@@ -81,8 +81,11 @@ namespace App_Movil.Tests
             Tel.Entrar(CorreoVendedor, ClaveVendedor);
             EscanearVM Escanear = Tel.Escaner();
             Tel.Tocar("scan 8952000000000000040");
+            Tel.Tocar("scan 8952000000000000040");
             Tel.Alerta("Este chip \"8952000000000000040\" ya esta vendido.");
             Tel.Esperar(() => !Escanear.IsCargando, "search done");
+            Thread.Sleep(500);
+            Assert.Single(Tel.Host.Alertas, "Este chip \"8952000000000000040\" ya esta vendido.");
             Tel.Tocar("scan 8952000000000000035");
             Tel.Alerta("Parece que este  chip \"8952000000000000035\" no los haz aceptado.");
             Tel.Esperar(() => !Escanear.IsCargando, "search done");
