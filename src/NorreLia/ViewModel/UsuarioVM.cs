@@ -124,6 +124,7 @@ namespace NorreLia.ViewModel
                             if (await DisplayAlert("BRINEBEX", "¿Estas seguro de cambiar la contraseña?", "Si", "No"))
                             {
                                 App_Movil.Popup.CargandoPopup Cargando = new App_Movil.Popup.CargandoPopup();
+                                ShowPop(Cargando);
                                 await Task.Delay(1000);
 
                                 if (await ApiFuncion.UsuarioRestablecer(new Setting.ApiModel.Request.RequestRestablecer { Passsword = NewPass }))

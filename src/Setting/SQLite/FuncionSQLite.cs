@@ -151,7 +151,7 @@ namespace App_Movil.Setting
             {
                 BusquedaUsuario = BusquedaUsuario.Or(ch => true);
             }
-            return await Contexto.Chip.Where(BusquedaUsuario).Skip(15 * (Pagina - 1)).Take(15).ToListAsync();
+            return await Contexto.Chip.Where(BusquedaUsuario).OrderBy(ch => ch.Id).Skip(15 * (Pagina - 1)).Take(15).ToListAsync();
         }
         public List<Chip> GetChipRespuesta()
         {
