@@ -114,7 +114,7 @@ namespace App_Movil.Setting
             }
             catch (Exception)
             {
-                throw;
+
             }
         }
 
@@ -136,7 +136,7 @@ namespace App_Movil.Setting
             }
             catch (Exception)
             {
-                throw;
+
             }
 
             return Respuesta;
@@ -267,7 +267,7 @@ namespace App_Movil.Setting
             }
             catch (Exception)
             {
-                throw;
+
             }
             return false;
         }

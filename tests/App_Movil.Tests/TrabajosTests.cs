@@ -168,6 +168,13 @@ namespace App_Movil.Tests
             Assert.Null(Tel.Datos.Chips[18].Aceptado);
             Tel.Esperar(() => !Chips.Cargando && Chips.ListaChip.Select(ch => ch.Id).SequenceEqual(new long[] { 20, 21 }), "reloaded list");
             Assert.Equal(1, Tel.Datos.Chips[19].IdUsuario);
+
+            Tel.Tocar("ListaChip[0].IsAsignado=true");
+            Tel.Tocar("VendedorSeleccionado=Carla Vendedora");
+            Tel.Api.StopAsync().Wait();
+            Tel.Tocar("CommandAsignacion");
+            Tel.Tocar("Si");
+            Tel.Alerta("Parece que hubo un error en la asignación, intente de nuevo más tarde.");
         }
 
         [Fact]
