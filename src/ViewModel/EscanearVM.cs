@@ -74,8 +74,8 @@ namespace App_Movil.ViewModel
             this.IsVisibleVender = false;
             this.Detectar = false;
             await Task.Delay(1000);
-            object Or = await ApiFuncion.Chips(false, 1, 0, string.Empty, string.Empty, this.CodigoSIM, 0);
-            if(Or is bool AutorizarEscanear)
+            object ReqChip = await ApiFuncion.Chips(false, 1, 0, string.Empty, string.Empty, this.CodigoSIM, 0);
+            if(ReqChip is bool AutorizarEscanear)
             {
                 if(AutorizarEscanear)
                 {
@@ -147,8 +147,8 @@ namespace App_Movil.ViewModel
                     BaseVM.ClosePop(PCargando);
                     if(AuthVender && XMLResponse != null)
                     {
-                        ChipVendidoPopup PVedido = new ChipVendidoPopup(XMLResponse);
-                        BaseVM.ShowPop(PVedido);
+                        ChipVendidoPopup PVendido = new ChipVendidoPopup(XMLResponse);
+                        BaseVM.ShowPop(PVendido);
                     } else
                     {
                         await BaseVM.DisplayAlert("BRINEBEX", "Parece que hubo un problema al momento de vender el chip. Intente más tarde.", "Ok");

@@ -67,22 +67,22 @@ namespace App_Movil.ViewModel.Popup
         }
         private void CargandoXML()
         {
-            XNamespace TheNameSpace_ = "http://schemas.xmlsoap.org/soap/envelope/";
-            XNamespace TheNameSpace2_ = "http://webservice/";
-            XElement TopUp_ = (XMLRespuesta.Element(TheNameSpace_ + "Envelope")?.Element(TheNameSpace_ + "Body")?.Element(TheNameSpace2_ + "doOrderResponse")?.Element("TopUpResult"));
-            if (TopUp_ != null)
+            XNamespace NsSoap = "http://schemas.xmlsoap.org/soap/envelope/";
+            XNamespace NsServicioWeb = "http://webservice/";
+            XElement ResultadoRecarga = XMLRespuesta.Element(NsSoap + "Envelope")?.Element(NsSoap + "Body")?.Element(NsServicioWeb + "doOrderResponse")?.Element("TopUpResult");
+            if (ResultadoRecarga != null)
             {
                 string NombrePropiedad = "";
                 string Propiedad = "";
-                foreach (XElement Element_ in TopUp_.Elements())
+                foreach (XElement Elemento in ResultadoRecarga.Elements())
                 {
                     this.ColorLetra = Color.Parse("DarkGreen");
                     this.Titulo = "Chip Vendido Correctamente";
-                    switch (Element_.Name.LocalName)
+                    switch (Elemento.Name.LocalName)
                     {
                         case "folio":
                             NombrePropiedad = "Folio: ";
-                            Propiedad = Element_.Value;
+                            Propiedad = Elemento.Value;
                             Detalles.Add(new ItemPropiedad { NombrePropiedad = "Autorización: ", Propiedad = Propiedad });
                             Detalles.Add(new ItemPropiedad { NombrePropiedad = NombrePropiedad, Propiedad = Propiedad });
                             break;
@@ -90,29 +90,29 @@ namespace App_Movil.ViewModel.Popup
                             this.Titulo = "Error al momento de recargar";
                             this.ColorLetra = Color.Parse("Red");
                             this.Detalles = new ObservableCollection<ItemPropiedad>();
-                            Propiedad = Element_.Value;
+                            Propiedad = Elemento.Value;
                             Detalles.Add(new ItemPropiedad { NombrePropiedad = "Error: ", Propiedad = Propiedad });
                             return;
                         case "vendido":
                             NombrePropiedad = "Mensaje: ";
-                            Detalles.Add(new ItemPropiedad { NombrePropiedad = NombrePropiedad, Propiedad = Element_.Value });
+                            Detalles.Add(new ItemPropiedad { NombrePropiedad = NombrePropiedad, Propiedad = Elemento.Value });
                             break;
                         case "date":
                             NombrePropiedad = "Fecha: ";
-                            DateTime PDateTime = DateTime.ParseExact(Element_.Value, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                            DateTime PDateTime = DateTime.ParseExact(Elemento.Value, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                             Propiedad = PDateTime.ToString("dd/MM/yyyy hh:mm tt");
                             Detalles.Add(new ItemPropiedad { NombrePropiedad = NombrePropiedad, Propiedad = Propiedad });
                             break;
                         case "producto":
-                            foreach (XElement Click_ in Element_.Elements())
+                            foreach (XElement DatoProducto in Elemento.Elements())
                             {
-                                if(Click_.Name.LocalName == "amount")
+                                if(DatoProducto.Name.LocalName == "amount")
                                 {
-                                    Detalles.Add(new ItemPropiedad { NombrePropiedad = "Monto de Recarga: ", Propiedad = Click_.Value });
+                                    Detalles.Add(new ItemPropiedad { NombrePropiedad = "Monto de Recarga: ", Propiedad = DatoProducto.Value });
                                 }
-                                if (Click_.Name.LocalName == "description")
+                                if (DatoProducto.Name.LocalName == "description")
                                 {
-                                    Detalles.Add(new ItemPropiedad { NombrePropiedad = "Producto: ", Propiedad = Click_.Value });
+                                    Detalles.Add(new ItemPropiedad { NombrePropiedad = "Producto: ", Propiedad = DatoProducto.Value });
                                 }
                             }
                             break;

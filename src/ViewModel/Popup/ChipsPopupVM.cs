@@ -9,21 +9,21 @@ namespace App_Movil.ViewModel.Popup
 {
     public class ChipsPopupVM : BaseVM
     {
-        private ChipsPopup Venatana;
+        private ChipsPopup Ventana;
         private string TipoVentana;
 
         public ChipsPopupVM(INavigation Nav, ChipsPopup Ven, string Tipo_)
         {
-            this.Venatana = Ven;
+            this.Ventana = Ven;
             this.Navigation = Nav;
             this.TipoVentana = Tipo_;
 
         }
         private async void IrChips(string Chips)
         {
-            if(Navigation != null && Venatana != null)
+            if(Navigation != null && Ventana != null)
             {
-                BaseVM.ClosePop(Venatana);
+                BaseVM.ClosePop(Ventana);
                 if(this.TipoVentana == "Asignados")
                 {
                     await Navigation.PushAsync(new ChipsAsignadosView(Chips));
