@@ -26,8 +26,6 @@ namespace App_Movil
                 })
                 .UseBarcodeReader();
 
-            Setting.ConfigApp ConfigApp = new Setting.ConfigApp();
-
             //Configuracion de SQLite
             builder.Services.AddDbContext<AppDbContext>();
 

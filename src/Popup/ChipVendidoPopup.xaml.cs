@@ -11,7 +11,6 @@ public partial class ChipVendidoPopup : CommunityToolkit.Maui.Views.Popup
     {
         InitializeComponent();
 
-        var vm = new ChipVendidoPopupVM(Document);
-        BindingContext = vm;
+        BindingContext = new ChipVendidoPopupVM(Document);
     }
 }

@@ -263,9 +263,8 @@ namespace App_Movil.ViewModel
         {
             PaginaActual = 1;
             var ReqChip = await ApiFuncion.Chips(false, 1, 1, TipoChip, EstatusFilterChip);
-            if (ReqChip is int)
+            if (ReqChip is int TotalPaginas)
             {
-                int TotalPaginas = (int)ReqChip;
                 if (TotalPaginas == 0) TotalPaginas = 1;
                 PaginaUltima = TotalPaginas;
                 IsVisibleNav = TotalPaginas > 1;
@@ -278,7 +277,7 @@ namespace App_Movil.ViewModel
             HabilitarBoton = false;
             Cargando = true;
             await Task.Delay(1000); //Simular carga
-            var ReqChip = await ApiFuncion.Chips(FirstLoad, PaginaActual, 0, TipoChip, EstatusFilterChip);
+            await ApiFuncion.Chips(FirstLoad, PaginaActual, 0, TipoChip, EstatusFilterChip);
             var List = await ApiFuncion.FuncionesSQLite.GetChip(TipoChip, PaginaActual, EstatusFilterChip);
             foreach (var Item in List)
             {

@@ -149,9 +149,8 @@ namespace App_Movil.ViewModel
             if (VendedorSeleccionado == null) return;
             PaginaActual = 1;
             var ReqChip = await ApiFuncion.Chips(false, 1, 1, "", EstatusChip, "", VendedorSeleccionado.Id);
-            if (ReqChip is int)
+            if (ReqChip is int TotalPaginas)
             {
-                int TotalPaginas = (int)ReqChip;
                 if (TotalPaginas == 0) TotalPaginas = 1;
                 PaginaUltima = TotalPaginas;
                 IsVisibleNav = TotalPaginas > 1;
@@ -165,7 +164,7 @@ namespace App_Movil.ViewModel
             HabilitarBoton = false;
             Cargando = true;
             await Task.Delay(1000); //Simular carga
-            var ReqChip = await ApiFuncion.Chips(FirstLoad, PaginaActual, 0, "", EstatusChip, "", VendedorSeleccionado.Id);
+            await ApiFuncion.Chips(FirstLoad, PaginaActual, 0, "", EstatusChip, "", VendedorSeleccionado.Id);
             var List = await ApiFuncion.FuncionesSQLite.GetChip("", PaginaActual, EstatusChip, "", VendedorSeleccionado.Id);
             foreach (var Item in List)
             {

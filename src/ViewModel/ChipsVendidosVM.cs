@@ -120,13 +120,13 @@ namespace App_Movil.ViewModel
         }
         public async void EstablecerNavegacion()
         {
-            object Or = await ApiFuncion.Chips(false, 1, 1, this.TipoChip, "vendido", string.Empty, 0);
-            if (Or is int cnt)
+            object ReqChip = await ApiFuncion.Chips(false, 1, 1, this.TipoChip, "vendido", string.Empty, 0);
+            if (ReqChip is int TotalPaginas)
             {
-                if (cnt == 0) { return; }
+                if (TotalPaginas == 0) { return; }
                 this.PaginaActual = 1;
-                this.PaginaUltima = cnt;
-                this.IsVisibleNav = ((cnt) > 1);
+                this.PaginaUltima = TotalPaginas;
+                this.IsVisibleNav = TotalPaginas > 1;
             }
         }
         public async void Listar(bool FirstLoad = false)
@@ -136,7 +136,7 @@ namespace App_Movil.ViewModel
             this.HabilitarBoton = false;
             this.Cargando = true;
             await Task.Delay(1000);
-            object Or = await ApiFuncion.Chips(FirstLoad, PaginaActual, 0, this.TipoChip, "vendido", string.Empty, 0);
+            await ApiFuncion.Chips(FirstLoad, PaginaActual, 0, this.TipoChip, "vendido", string.Empty, 0);
             List<SQLite.Model.Chip> Chips = await ApiFuncion.FuncionesSQLite.GetChip(this.TipoChip, this.PaginaActual, "vendido", string.Empty, 0);
             foreach (SQLite.Model.Chip VC in Chips)
             {
